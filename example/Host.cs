@@ -15,6 +15,7 @@ public static class Host
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		if (Engine.scenes.Count == 0) Register();
 		Engine.quit = false;
+		Engine.frame = 0;
 		Engine.Load("Cover");
 		Engine.Step();
 	}

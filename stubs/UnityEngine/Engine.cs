@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> doomed = new List<GameObject>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly HashSet<(GameObject, GameObject)> contacts = new HashSet<(GameObject, GameObject)>();
-		static int frame;
+		public static int frame;
 
 		class Routine
 		{
@@ -145,8 +145,11 @@ namespace UnityEngine
 				foreach (var ground in active.Where(o => o != body && o.collider != null && !o.collider.isTrigger))
 				{
 					Vector3 b = body.transform.position, g = ground.transform.position;
+					bool over = Math.Abs(b.x - g.x) <= 0.5f && Math.Abs(b.z - g.z) <= 0.5f;
+					// A rising collider carries what stands on it.
+					if (over && b.y < g.y && contacts.Contains((body, ground))) body.transform.position = b = new Vector3(b.x, g.y, b.z);
 					float height = b.y - g.y;
-					bool standing = Math.Abs(b.x - g.x) <= 0.5f && Math.Abs(b.z - g.z) <= 0.5f && height >= 0 && height <= 0.5f;
+					bool standing = over && height >= 0 && height <= 0.5f;
 					if (!standing) contacts.Remove((body, ground));
 					else if (contacts.Add((body, ground))) Send(ground, "OnCollisionEnter", new Collision());
 				}
