@@ -12,7 +12,7 @@ while (!Engine.quit && (command = Console.ReadLine()) != null)
 	{
 		Host.Do(command);
 	}
-	catch (Exception e) when (e is ArgumentException || e is FormatException)
+	catch (Exception e)
 	{
 		Console.Error.WriteLine(e.Message);
 	}
