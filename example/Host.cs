@@ -134,9 +134,9 @@ public static class Host
 		Engine.Step();
 	}
 
-	static string Number(double value) { return (Math.Round(value, 2) + 0.0).ToString("F2"); }
-	static string Position(Vector3 v) { return "(" + Number(v.x) + ", " + Number(v.y) + ", " + Number(v.z) + ")"; }
-	static string Angles(Vector3 v) { return "(" + Number(Math.Round(v.x, 2) % 360) + ", " + Number(Math.Round(v.y, 2) % 360) + ", " + Number(Math.Round(v.z, 2) % 360) + ")"; }
+	// Two decimals, no "-0.00"; angles wrap at 360, so 359.999 reads 0.00.
+	static string Number(double value, double wrap = double.PositiveInfinity) { return (Math.Round(value, 2) % wrap + 0.0).ToString("F2"); }
+	static string Triple(Vector3 v, double wrap = double.PositiveInfinity) { return "(" + Number(v.x, wrap) + ", " + Number(v.y, wrap) + ", " + Number(v.z, wrap) + ")"; }
 
 	// What the player sees after the last frame, and the sounds played since the last screen.
 	public static string Screen()
@@ -153,7 +153,7 @@ public static class Host
 		}
 		foreach (var o in shown)
 		{
-			screen.Append($"obj {o.name} tag={o.tag} pos={Position(o.transform.position)} rot={Angles(o.transform.rotation.eulerAngles)}");
+			screen.Append($"obj {o.name} tag={o.tag} pos={Triple(o.transform.position)} rot={Triple(o.transform.rotation.eulerAngles, 360)}");
 			var texture = o.renderer?.material.mainTexture;
 			if (texture != null) screen.Append(" tex=" + texture.name);
 			if (o.animation?.playing != null) screen.Append(" anim=" + o.animation.playing);
