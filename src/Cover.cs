@@ -122,7 +122,7 @@ public class Cover : MonoBehaviour {
 	
 	IEnumerator ShowSettings(){
 		// Each press toggles the state and starts a new slide; the loop stops once y passes 0.4
-		// going up or -0.3 going down.
+		// going up or -0.3 going down, or once a later press turns the panel back.
 		isSettingsOn = !isSettingsOn;
 		
 		float speed;
@@ -135,7 +135,7 @@ public class Cover : MonoBehaviour {
 		}
 		
 		GameObject settings = GameObject.Find("Settings");
-		while(true){
+		while(isSettingsOn == (speed > 0)){
 			if (isSettingsOn){
 				if (settings.transform.position.y > 0.4f)
 					break;

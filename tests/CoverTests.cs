@@ -40,6 +40,10 @@ public class CoverTests
 		Play.Do("press PressSettings", "wait 1");
 		Assert.InRange(Y("Settings"), -0.35f, -0.3f);
 		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Volume_SE"));
+
+		// Pressed again while it slides open, it slides back shut.
+		Play.Do("press PressSettings", "wait 0.2", "press PressSettings", "wait 1");
+		Assert.InRange(Y("Settings"), -0.35f, -0.3f);
 	}
 
 	[Fact]
