@@ -27,7 +27,7 @@ public class Cover : MonoBehaviour {
 		// per frame does not adapt to later frame rates.
 		speed = 6 * Time.deltaTime;
 		
-		volume_SE = PlayerPrefs.GetFloat("Volume_SE");
+		volume_SE = PlayerPrefs.GetFloat("Volume_SE", 1f);
 
 		Camera cam = Camera.main;
 		soundSrc = cam.GetComponent<AudioSource>();

@@ -14,6 +14,11 @@ public class CoverTests
 		Assert.Contains("Chartboost: interstitial cached", output);
 		Assert.Matches(@"obj Main Camera .* vol=0\.40", screen);
 		Assert.Matches(@"obj Cover .* vol=0\.40", screen);
+
+		// No volume saved yet: full volume.
+		PlayerPrefs.values.Remove("Volume_SE");
+		Host.Start();
+		Assert.Matches(@"obj Main Camera .* vol=1\.00", Host.Screen());
 	}
 
 	[Fact]

@@ -123,9 +123,10 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		// What is stored, as the host sees it: nothing until a game saves it.
+		public static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-		public static float GetFloat(string key) { return values.TryGetValue(key, out var v) && v is float f ? f : 0; }
+		public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static int GetInt(string key) { return values.TryGetValue(key, out var v) && v is int i ? i : 0; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetInt(string key, int value) { values[key] = value; }
