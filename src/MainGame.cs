@@ -295,7 +295,7 @@ public class MainGame : MonoBehaviour
 	
 	IEnumerator BoyMove (int mode)
 	{
-		if(!isMoving && !isFallingDown) 
+		if(!isMoving && !isFallingDown && !isGameOver) 
 		{
 			float distance = 0.0f;
 			audio.PlayOneShot(soundWalk);

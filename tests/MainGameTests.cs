@@ -124,6 +124,8 @@ public class MainGameTests
 	public void NextStageReplayAndBackWithTheCoinsSaved()
 	{
 		Play.Win(0, 8);
+		// Steps once the stage is won change nothing.
+		Play.Do("press PressWestBtn", "press PressWestBtn", "press PressWestBtn");
 		Assert.Contains("label Stage \"Stage 2\"", Play.Do("press PressNextStage", "wait 0.5"));
 		Assert.False(Play.Over);
 		Play.Do("wait 2.8", "key DownArrow", "wait 1");
