@@ -1266,7 +1266,8 @@ public class MainGame : MonoBehaviour
         }
 
 		resultUI.SetActive (false);
-		stage++;
+		// Past the last stage of the tables, the last stage is played again.
+		if(stage < tileQtyDistance.Length - 1) stage++;
 		ClearObjects ();
 		SetupBoyPosTable ();
 		StartCoroutine(BoyMake1stStep());

@@ -133,6 +133,11 @@ public class MainGameTests
 		Assert.Contains("label Stage \"Stage 2\"", Play.Do("press PressReplay", "wait 0.5"));
 		Assert.False(Play.Over);
 
+		// After a win of the last stage in the tables, the next stage is that stage again.
+		Play.Win(0, 8);
+		MainGame.stage = 18;
+		Assert.Contains("label Stage \"Stage 19\"", Play.Do("press PressNextStage", "wait 0.5"));
+
 		Play.MainGame(coins: 4);
 		PlayerPrefs.SetInt("GOLDCOIN", 0);
 		Assert.StartsWith("scene Cover", Play.Do("press PressBack"));
