@@ -610,6 +610,7 @@ public class MainGame : MonoBehaviour
 				elapsed = tileChangeTime [stage];
 			} else if (odds == 1) {
 				elapsed = tileChangeTime [stage] * 0.33f;
+				isLeftTileSolid = true;
 				tex = tex_blue;
 				tile.transform.renderer.material.mainTexture = tex;
 			} else {
@@ -686,6 +687,7 @@ public class MainGame : MonoBehaviour
 				tile.transform.renderer.material.mainTexture = tex;
 			} else {
 				elapsed = tileChangeTime [stage] * 0.66f;
+				isRightTileSolid = false;
 				tex = tex_pink;
 				tile.transform.renderer.material.mainTexture = tex;
 			}
@@ -752,6 +754,7 @@ public class MainGame : MonoBehaviour
 				elapsed = tileChangeTime [stage];
 			} else if (odds == 1) {
 				elapsed = tileChangeTime [stage] * 0.33f;
+				isFrontTileSolid = true;
 				tex = tex_blue;
 				tile.transform.renderer.material.mainTexture = tex;
 			} else {
