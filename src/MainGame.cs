@@ -188,17 +188,23 @@ public class MainGame : MonoBehaviour
 
 		float accelerationX = Input.acceleration.x;
 		
-        // Tilting past 0.3 on either side pans the camera. Tilting to the right (positive x) pans
-        // it left.
+        // Tilting past 0.3 on either side pans the camera, one pan at a time. Tilting to the right
+        // (positive x) pans it left.
         if (accelerationX >= 0.3f)
         {
-            isTilting = true;
-            StartCoroutine(MovingLeft());
+            if (!isTilting)
+            {
+                isTilting = true;
+                StartCoroutine(MovingLeft());
+            }
         }
         else if (accelerationX <= -0.3f)
         {
-            isTilting = true;
-            StartCoroutine(MovingRight());
+            if (!isTilting)
+            {
+                isTilting = true;
+                StartCoroutine(MovingRight());
+            }
         }
         else
         {
@@ -1315,7 +1321,7 @@ public class MainGame : MonoBehaviour
 	
 	        while (true)
 	        {
-	        	if (!isTilting) {
+	        	if (!isTilting || Input.acceleration.x < 0.3f) {
 	                break;
 	            }
 	            	
@@ -1346,7 +1352,7 @@ public class MainGame : MonoBehaviour
 	
 	        while (true)
 	        {
-	        	if (!isTilting) {
+	        	if (!isTilting || Input.acceleration.x > -0.3f) {
 	                break;
 	            }
 	            	

@@ -184,8 +184,8 @@ public class MainGameTests
 		Play.MainGame();
 		var camera = GameObject.Find("Main Camera").transform;
 		Play.Do("tilt 0.5", "wait 2");
-		Assert.InRange(camera.position.x, -0.31f, -0.3f);
-		Play.Do("tilt -0.5", "wait 2");
+		Assert.InRange(camera.position.x, -0.09f, -0.07f);
+		Play.Do("tilt -0.5", "wait 10");
 		Assert.InRange(camera.position.x, 0.3f, 0.31f);
 		Play.Do("tilt 0");
 	}
