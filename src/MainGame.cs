@@ -881,12 +881,11 @@ public class MainGame : MonoBehaviour
 
 		Vector3 lPos = tile.transform.position;
 		
-		GameObject slTile = GameObject.FindGameObjectWithTag(hitTileTag);
-		slTile.transform.renderer.material.mainTexture = tex_pink;
+		tile.transform.renderer.material.mainTexture = tex_pink;
 		// The dropped tile is made translucent and its collider is set as a trigger, so the player
 		// can pass through it.
-		slTile.renderer.material.color = new Color (slTile.renderer.material.color.r, slTile.renderer.material.color.g, slTile.renderer.material.color.b, 0.3f);
-		slTile.collider.isTrigger = true;
+		tile.renderer.material.color = new Color (tile.renderer.material.color.r, tile.renderer.material.color.g, tile.renderer.material.color.b, 0.3f);
+		tile.collider.isTrigger = true;
 		
 		// A rescue costs 6 coins. It also adds 1.4 s to startTime, which gives the lost time back
 		// to the clock.
