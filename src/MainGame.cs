@@ -1107,11 +1107,9 @@ public class MainGame : MonoBehaviour
         isGameBegun = false;
         resultUI.SetActive(true);
         
-        GameObject lbl1 = GameObject.Find("txt_title");
-        UISprite title = lbl1.GetComponent<UISprite>();
+        UISprite title = GameObject.Find("txt_title").GetComponent<UISprite>();
 
-        GameObject lbl2 = GameObject.Find("txt_yourScore");
-        UISprite yourScore = lbl2.GetComponent<UISprite>();
+        UISprite yourScore = GameObject.Find("txt_yourScore").GetComponent<UISprite>();
         
         //Boy Fading Away
         StartCoroutine(BoyFadingAway());
@@ -1185,9 +1183,7 @@ public class MainGame : MonoBehaviour
 			GameObject.Find("btn_nextStage").GetComponent<UIButtonScale>().pressed.y = 1;
         }
         
-        GameObject mobj = GameObject.Find ("yourScore");
-        UILabel mlbl = mobj.GetComponent<UILabel>();
-        mlbl.text = "Stage " + (stage+1).ToString();
+        GameObject.Find ("yourScore").GetComponent<UILabel>().text = "Stage " + (stage+1).ToString();
         
         // An interstitial ad is shown on the 1st, 4th, 7th and so on results of this session.
         if(gameCnt % 3 == 0) {
