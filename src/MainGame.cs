@@ -1297,11 +1297,11 @@ public class MainGame : MonoBehaviour
 		GameObject building2 = GameObject.FindGameObjectWithTag("BUILDING_2");
 		Destroy (building2);
 
-		GameObject[] tiles = (GameObject[])FindObjectsOfType (typeof(GameObject));
+		GameObject[] objects = (GameObject[])FindObjectsOfType (typeof(GameObject));
 		
 		// This scans every object in the scene and removes anything whose tag contains "TILE_".
 		// Both normal and bonus grids are cleared this way.
-		foreach (GameObject obj in tiles) {
+		foreach (GameObject obj in objects) {
 			if(obj.transform.tag.Contains ("TILE_")) {
 				Destroy (obj);
 			}
